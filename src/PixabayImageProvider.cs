@@ -23,10 +23,13 @@ namespace AdaptiveImages.Pixabay
         /// </summary>
         private readonly string _apiKey;
 
+        /// <summary> API base address; null means https://pixabay.com/api/ </summary>
+        private readonly string? _apiBaseAddress;
+
         // API docs:
         // https://pixabay.com/service/about/api/
 
-        public PixabayImageProvider(string apiKey)
+        public PixabayImageProvider(string apiKey, string? apiBaseAddress = null)
         {
             // Keys made only of whitespace are rejected too, even though the exception type names
             // null.
@@ -36,6 +39,7 @@ namespace AdaptiveImages.Pixabay
             }
 
             _apiKey = apiKey;
+            _apiBaseAddress = apiBaseAddress;
         }
 
         /// <inheritdoc />
@@ -258,7 +262,7 @@ namespace AdaptiveImages.Pixabay
         {
             return new HttpClient
             {
-                BaseAddress = new Uri("https://pixabay.com/api/")
+                BaseAddress = new Uri(_apiBaseAddress ?? "https://pixabay.com/api/")
             };
         }
     }
