@@ -231,9 +231,10 @@ namespace AdaptiveImages.Pixabay
                     assets.Add(asset);
                 }
 
-                // The entry expires 24 hours from now in absolute time; if another call stored the
+                // A copy is cached, so that this caller's list is not the cached one either. The
+                // entry expires 24 hours from now in absolute time; if another call stored the
                 // same key first, Add keeps that earlier entry.
-                MemoryCache.Default.Add(cacheKey, assets, DateTime.Now.AddHours(24));
+                MemoryCache.Default.Add(cacheKey, assets.ToList(), DateTime.Now.AddHours(24));
 
                 return assets;
             }
