@@ -4,7 +4,7 @@
  * and sends a relative query that carries the key. Lookups by id and searches both turn each hit
  * into an asset through CreateProviderAsset. DownloadAsync first resolves the full-size URL
  * through GetUrlAsync and then fetches its bytes. Search results are held in the process-wide
- * MemoryCache, keyed by provider name, query text and orientation.
+ * MemoryCache, keyed by provider name, query text, orientation and page.
  */
 using AdaptiveImages.Core;
 using AdaptiveImages.Providers;
@@ -116,12 +116,13 @@ namespace AdaptiveImages.Pixabay
                 // GetUrlAsync opens its own client, so this one only downloads the bytes; the URL
                 // is absolute, so the base address plays no part.
                 var url = await GetUrlAsync(id);
-                var bytes = await client.GetByteArrayAsync(url);
+                var response = await client.GetAsync(url);
+                var bytes = await response.EnsureSuccessStatusCode().Content.ReadAsByteArrayAsync();
 
                 return new ImageProviderAssetData
                 {
                     Bytes = bytes,
-                    MimeType = "image/jpg"
+                    MimeType = response.Content.Headers.ContentType?.MediaType ?? "image/jpeg"
                 };
             }
         }
@@ -197,8 +198,8 @@ namespace AdaptiveImages.Pixabay
             // Only the last option passed is used as the orientation.
             var orientation = options?.LastOrDefault();
             // For criteria "cats" with the horizontal option the key is "pixabay-cats-horizontal";
-            // with no options it is "pixabay-cats".
-            var cacheKey = $"{Name}-{criteria}{(orientation is not null ? $"-{orientation.Id}" : "")}";
+            // with no options it is "pixabay-cats"; page 2 adds "-2".
+            var cacheKey = $"{Name}-{criteria}{(orientation is not null ? $"-{orientation.Id}" : "")}{(searchResultPage is not null ? $"-{searchResultPage}" : "")}";
 
             if (MemoryCache.Default.Get(cacheKey) is IList<IImageProviderAsset> cached)
             {
@@ -216,6 +217,11 @@ namespace AdaptiveImages.Pixabay
                 if (orientation is not null)
                 {
                     request += $"&orientation={orientation.Id}";
+                }
+
+                if (searchResultPage is not null)
+                {
+                    request += $"&page={searchResultPage}";
                 }
 
                 var response = await client.GetStringAsync(request);

@@ -23,7 +23,7 @@ namespace AdaptiveImages.Pixabay.Stubs
             var app = WebApplication.Create();
             app.Urls.Add(url);
 
-            app.MapGet("/api/", (HttpRequest request, string? key, string? q, string? orientation, int? id) =>
+            app.MapGet("/api/", (HttpRequest request, string? key, string? q, string? orientation, int? id, int? page) =>
             {
                 if (key != apiKey)
                 {
@@ -58,7 +58,8 @@ namespace AdaptiveImages.Pixabay.Stubs
                     })
                     .ToList();
 
-                return Results.Json(new { total = hits.Count, totalHits = hits.Count, hits });
+                // 20 hits a page, as the API gives by default
+                return Results.Json(new { total = hits.Count, totalHits = hits.Count, hits = hits.Skip(((page ?? 1) - 1) * 20).Take(20) });
             });
             app.MapGet("/images/{file}", (string file) => Results.File(Path.Combine(data, Path.GetFileName(file)), "image/jpeg"));
             app.Start();

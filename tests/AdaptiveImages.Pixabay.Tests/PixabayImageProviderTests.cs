@@ -65,6 +65,7 @@ namespace AdaptiveImages.Pixabay.Tests
 
             first.Clear();
             Assert.Equal("101", Assert.Single(await Provider.SearchAsync("cat pet", horizontal)).Id);
+            Assert.Empty(await Provider.SearchAsync("cat pet", horizontal, 2));
         }
 
         [Fact]
@@ -88,7 +89,7 @@ namespace AdaptiveImages.Pixabay.Tests
             var data = await Provider.DownloadAsync("101");
 
             Assert.Equal(CatBytes, data.Bytes);
-            Assert.Equal("image/jpg", data.MimeType);
+            Assert.Equal("image/jpeg", data.MimeType);
         }
 
         [Fact]
