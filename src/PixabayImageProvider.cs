@@ -98,7 +98,7 @@ namespace AdaptiveImages.Pixabay
                 var result = root.GetProperty("hits").EnumerateArray().First();
                 // GetProperty throws if imageURL is absent, while a JSON null gives null and is
                 // caught by the check below.
-                var imageUrl = (string?)result.GetProperty("imageURL").GetString();
+                var imageUrl = result.GetProperty("imageURL").GetString();
 
                 if (imageUrl is null)
                     throw new AdaptiveImagesException("Unable to retrieve image URL");
@@ -139,7 +139,7 @@ namespace AdaptiveImages.Pixabay
                 var root = JsonDocument.Parse(response).RootElement;
 
                 if (root.GetProperty("totalHits").GetInt32() != 1)
-                    throw new KeyNotFoundException($"Invalid image ID");
+                    throw new KeyNotFoundException("Invalid image ID");
 
                 var image = root.GetProperty("hits").EnumerateArray().First();
 
