@@ -155,7 +155,7 @@ namespace AdaptiveImages.Pixabay
         /// </summary>
         private IImageProviderAsset CreateProviderAsset(dynamic image)
         {
-            var metadata = new ImageProviderAsset()
+            return new ImageProviderAsset()
             {
                 Id = $"{image.GetProperty("id")}",
                 Name = $"pixabay-{image.GetProperty("id")}",
@@ -168,8 +168,6 @@ namespace AdaptiveImages.Pixabay
                 Copyright = $"Pixabay: {image.GetProperty("pageURL")}",
                 Thumbnail = image.GetProperty("previewURL").GetString()
             };
-
-            return metadata;
         }
 
         /// <summary>
@@ -178,9 +176,7 @@ namespace AdaptiveImages.Pixabay
         /// </summary>
         private IEnumerable<string> SplitTags(dynamic commaSeparatedString)
         {
-            var converted = commaSeparatedString as string;
-
-            return (converted ?? "")
+            return (commaSeparatedString as string ?? "")
                 .Split(',')
                 .Select(s => s.Trim());
         }
@@ -232,9 +228,7 @@ namespace AdaptiveImages.Pixabay
 
                 foreach (var image in images)
                 {
-                    var asset = CreateProviderAsset(image);
-
-                    assets.Add(asset);
+                    assets.Add(CreateProviderAsset(image));
                 }
 
                 // A copy is cached, so that this caller's list is not the cached one either. The
